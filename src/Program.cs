@@ -36,7 +36,7 @@ namespace test_selenium_mono
 
             // Inicializar el driver con las opciones personalizadas
             _driver = new ChromeDriver(service, options);
-            _driver.Url = "https://www.google.com/search?q=dolar";
+            _driver.Url = Environment.GetEnvironmentVariable("DOLAR_URL") ?? "https://www.google.com/search?q=dolar";
 
             // Configurar el temporizador para actualizar cada 5 segundos
             _timer = new System.Timers.Timer(5000);
