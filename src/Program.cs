@@ -42,6 +42,8 @@ namespace test_selenium_mono
             _timer = new System.Timers.Timer(5000);
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so UpdateValue runs off
             // the message-loop thread.
+            // Un tick a la vez: el driver no admite llamadas simultáneas, UpdateValue lo vuelve a iniciar
+            _timer.AutoReset = false;
             _timer.Elapsed += UpdateValue;
             _timer.Enabled = true;
             _timer.Start();
@@ -52,12 +54,31 @@ namespace test_selenium_mono
         /// </summary>
         private void UpdateValue(object sender, ElapsedEventArgs e)
         {
-            // Actualizar la página
-            _driver.Navigate().Refresh();
+            try
+            {
+                // Actualizar la página
+                _driver.Navigate().Refresh();
 
-            // Obtener el nuevo valor y mostrarlo en la consola
-            IWebElement value = _driver.FindElement(By.XPath("//*[@id=\"knowledge-currency__tgt-amount\"]"));
-            Console.WriteLine(value.Text);
+                // Obtener el nuevo valor y mostrarlo en la consola
+                IWebElement value = _driver.FindElement(By.XPath("//*[@id=\"knowledge-currency__tgt-amount\"]"));
+                Console.WriteLine(value.Text);
+            }
+            finally
+            {
+                // Volver a contar 5 segundos recién al terminar
+                _timer.Start();
+            }
+        }
+
+        // Detener el temporizador y cerrar el navegador y el driver
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _timer.Dispose();
+                _driver.Quit();
+            }
+            base.Dispose(disposing);
         }
 
     }
